@@ -11,7 +11,7 @@ namespace KSlCareqBD.Tests
         [Fact]
         public void EachCallBringsBackWhatTheServerMadeOfItsInput()
         {
-            this.LogIn();
+            this.LogInAsAna();
             object data;
             Assert.Equal(1, this.client.Generic(DBNull.Value, out data));
             Assert.Equal(new object[] { "" }, data);
@@ -31,7 +31,7 @@ namespace KSlCareqBD.Tests
         public void ServerFaultsReachTheCallerAsCOMExceptionsWithTheServersText()
         {
             Assert.Equal("The session has not logged in", Assert.Throws<COMException>(() => this.client.AS_GetProviderNames()).Message);
-            this.LogIn();
+            this.LogInAsAna();
             Assert.Equal("Missing company", Assert.Throws<COMException>(() => this.client.AsignaEmpresa(new object[] { "" })).Message);
             Assert.Equal("Missing program code", Assert.Throws<COMException>(() => this.client.ActualizarSalidas("")).Message);
             object data;
@@ -42,7 +42,7 @@ namespace KSlCareqBD.Tests
         [Fact]
         public void OtherFailuresAreWordedWithTheirTypeName()
         {
-            this.LogIn();
+            this.LogInAsAna();
             Assert.StartsWith("System.InvalidCastException  ", Assert.Throws<COMException>(() => this.client.GenerarRMT("x")).Message);
             this.StopServer();
             object data;
@@ -53,7 +53,7 @@ namespace KSlCareqBD.Tests
         [Fact]
         public void AfterDisposeACallFails()
         {
-            this.LogIn();
+            this.LogInAsAna();
             this.client.Dispose();
             object data;
             Assert.Throws<COMException>(() => this.client.Generic(DBNull.Value, out data));

@@ -28,7 +28,7 @@ namespace KSlCareqBD.Tests
         [Fact]
         public void DroppedConnectionGivesZeroAndTheTransportsText()
         {
-            this.LogIn();
+            this.LogInAsAna();
             this.StopServer();
             object data;
             string text;

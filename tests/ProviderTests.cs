@@ -7,7 +7,7 @@ namespace KSlCareqBD.Tests
     {
         public ProviderTests() : base(8602)
         {
-            this.LogIn();
+            this.LogInAsAna();
         }
 
         [Fact]

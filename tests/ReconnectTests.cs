@@ -10,7 +10,7 @@ namespace KSlCareqBD.Tests
         [Fact]
         public void AfterADroppedSessionTheLastLoginIsReplayedAndTheCallRetried()
         {
-            this.LogIn();
+            this.LogInAsAna();
             this.RestartServer();
 
             object data;

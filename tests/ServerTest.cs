@@ -28,7 +28,7 @@ namespace KSlCareqBD.Tests
             return this.client.ProgramLogin(new object[] { user }, out data, out text);
         }
 
-        protected void LogIn()
+        protected void LogInAsAna()
         {
             object data;
             string text;
@@ -42,13 +42,13 @@ namespace KSlCareqBD.Tests
 
         protected void RestartServer()
         {
-            this.host.Abort();
+            this.StopServer();
             this.host = CareService.Start(this.address, Service);
         }
 
         public void Dispose()
         {
-            this.host.Abort();
+            this.StopServer();
         }
     }
 }
