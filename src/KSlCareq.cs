@@ -78,8 +78,9 @@ namespace KSlCareqBD
 
         /// <summary>
         /// This is a pass-through to the service for the legacy provider protocol. A FaultException
-        /// carries a server-side error and is passed on as its message alone. Transport failures
-        /// and timeouts each trigger one reconnect and a single retry.
+        /// carries a server-side error and is passed on as its message alone. A transport failure
+        /// triggers one reconnect and a single retry. A timeout reconnects but is not retried, as
+        /// the server may already have applied the delta.
         /// </summary>
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -115,18 +116,10 @@ namespace KSlCareqBD
                     return res;
                 }
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 this.InicializaServer();
-                object res = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (res == null)
-                {
-                    return DBNull.Value;
-                }
-                else
-                {
-                    return res;
-                }
+                throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception exGEN)
             {
@@ -332,14 +325,17 @@ namespace KSlCareqBD
         #endregion
 
         /// <summary>
-        /// Every call replaces the channel with a new one and does not close the previous channel.
-        /// The two values are kept so InicializaServer can rebuild the same endpoint after a
-        /// disconnect.
+        /// Every call aborts the previous channel and replaces it with a new one. The two values are
+        /// kept so InicializaServer can rebuild the same endpoint after a disconnect.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if (this.com != null)
+            {
+                ((IClientChannel)this.com).Abort();
+            }
             KactusDiscovery.ServiceWrapper<ServiceReference.ICareServiceContract> wrap =
                 new KactusDiscovery.ServiceWrapper<ServiceReference.ICareServiceContract>(valueA, valueB);
             this.com = wrap.Channel;
@@ -552,8 +548,9 @@ namespace KSlCareqBD
 
         /// <summary>
         /// EjecutarSQL is the only method in this interface that reconnects and retries once on
-        /// CommunicationException or TimeoutException. A second failure escapes without being
-        /// wrapped.
+        /// CommunicationException. A second failure escapes without being wrapped. A
+        /// TimeoutException reconnects but is not retried, as the server may already have run
+        /// the statement.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -581,14 +578,10 @@ namespace KSlCareqBD
                 pDataOUT = lArrayOUT;
                 return res; 
             }
-            catch (TimeoutException)
+            catch (TimeoutException ex)
             {
                 this.InicializaServer();
-                lArrayIN = (object[])pDataIN;
-                object[] lArrayOUT;
-                int res = this.com.EjecutarSQL(lArrayIN, out lArrayOUT, out pStError);
-                pDataOUT = lArrayOUT;
-                return res;
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception exGEN)
             {
@@ -601,8 +594,8 @@ namespace KSlCareqBD
 
         /// <summary>
         /// A faulted WCF channel throws if you call Close on it, so it has to be aborted. Close can
-        /// itself still throw, for example on a timeout, and that exception reaches the caller.
-        /// Only the channel current at this moment is released.
+        /// itself still throw, for example on a timeout; the channel is then aborted and that
+        /// exception reaches the caller. Earlier channels were aborted by Set_Appserver.
         /// </summary>
         public void Dispose()
         {
@@ -615,7 +608,15 @@ namespace KSlCareqBD
                     return;
                 }
 
-                channel.Close();
+                try
+                {
+                    channel.Close();
+                }
+                catch
+                {
+                    channel.Abort();
+                    throw;
+                }
             }
         }
 
