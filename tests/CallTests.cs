@@ -46,8 +46,7 @@ namespace KSlCareqBD.Tests
             Assert.StartsWith("System.InvalidCastException  ", Assert.Throws<COMException>(() => this.client.GenerarRMT("x")).Message);
             this.StopServer();
             object data;
-            Assert.EndsWith("El tiempo de inactividad ha sido superado, por favor ingrese nuevamente",
-                Assert.Throws<COMException>(() => this.client.Generic(DBNull.Value, out data)).Message);
+            Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => this.client.Generic(DBNull.Value, out data)).Message);
         }
 
         [Fact]

@@ -6,8 +6,6 @@ namespace KSlCareqBD.Tests
 {
     public class ReconnectTests : ServerTest
     {
-        private const string Inactivity = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
-
         public ReconnectTests() : base(8604) { }
 
         [Fact]

@@ -12,6 +12,7 @@ namespace KSlCareqBD.Tests
     public abstract class ServerTest : IDisposable
     {
         private const string Service = "KSlCareqWCF";
+        protected const string Inactivity = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         private readonly string address;
         private ServiceHost host;
         protected readonly KSlCareq client = new KSlCareq();
