@@ -43,8 +43,8 @@ namespace KSlCareqBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_address;
+        private string g_service;
         /// <summary>
         /// A fixed user-facing inactivity message. It is shown in place of the real exception text
         /// when the session is treated as expired.
@@ -58,11 +58,11 @@ namespace KSlCareqBD
         /// <summary>
         /// Reconnects by rebuilding the channel from the stored endpoint values and replaying the
         /// last login payload. It therefore needs Set_Appserver and ProgramLogin to have run
-        /// successfully once; before that g_valueA, g_valueB and g_data_in are still null.
+        /// successfully once; before that g_address, g_service and g_data_in are still null.
         /// </summary>
         private void InicializaServer()
         {
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_address, this.g_service);
             // A login result of 1 is treated as failure. ProgramLogin returns 0 when the
             // connection itself drops, so a reconnect that cannot reach the server does not throw
             // here. The retried call that follows is what raises the error.
@@ -330,8 +330,8 @@ namespace KSlCareqBD
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_address = valueA;
+            this.g_service = valueB;
             if (this.com != null)
             {
                 ((IClientChannel)this.com).Abort();

@@ -3,17 +3,17 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Builds the WCF client channel of contract T to net.tcp://valueA/valueB, where valueA is the
-    /// server's address (host:port) and valueB the service's name.
+    /// Builds the WCF client channel of contract T to net.tcp://address/service, where address is
+    /// the server's host:port and service the service's name.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string address, string service)
         {
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+                new EndpointAddress("net.tcp://" + address + "/" + service));
             this.Channel = factory.CreateChannel();
         }
     }
