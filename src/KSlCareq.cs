@@ -142,10 +142,9 @@ namespace KSlCareqBD
                 Params = "";
             }
             object[] pParamsIN;
-            // The DBNull test never matters here, because an object[] can never be DBNull. Any
-            // non-array value, including the empty string set above, is wrapped as a single
+            // Any non-array value, including the empty string set above, is wrapped as a single
             // element.
-            if ((Params is object[]) && !(Params is DBNull))
+            if (Params is object[])
             {
                 pParamsIN = (object[])Params;
             }
@@ -500,8 +499,7 @@ namespace KSlCareqBD
             try
             {
                 object[] lArrayIN = (object[])pDataIN;
-                int res = this.com.GenerarRMT(lArrayIN);
-                return res;
+                return this.com.GenerarRMT(lArrayIN);
             }
             catch (FaultException ex)
             {
