@@ -2,7 +2,6 @@ using System;
 using System.ServiceModel;
 using Xunit;
 using CareServer;
-using KSlCareqBD;
 
 namespace KSlCareqBD.Tests
 {
